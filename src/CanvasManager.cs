@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using UI_State;
 using UnityEngine;
 
 public class CanvasManager : MonoBehaviour

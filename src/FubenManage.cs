@@ -1,4 +1,3 @@
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -143,7 +142,7 @@ public class FubenManage : MonoBehaviour
         string text;
         // Converts the global id into a position within chapter gu.Fb by subtracting each earlier
         // chapter's stage count. For example, chapters of 5 and 4 stages with id 7 give stage 2 of
-        // the second chapter.
+        // the second chapter. Only Gklock is per chapter; Gkcompler is read by the global id, as in Show.
         for(int j = 0; j < gu.Fb; j++)
         {
             gkid -= gu.Gk_cos[j].transform.childCount;
@@ -163,7 +162,7 @@ public class FubenManage : MonoBehaviour
                 break;
             case 1:
                 text = "地狱";
-                if(gu.Gkcompler[gkid-1].compler[0]==false)
+                if(gu.Gkcompler[fb.id - 1].compler[0]==false)
                 {
                     Xinxi_ui._instance.gameObject.SetActive(true);
                     Xinxi_ui._instance.text.text = "需要先通关普通难度";
@@ -172,7 +171,7 @@ public class FubenManage : MonoBehaviour
                 break;
             case 2:
                 text = "噩梦";
-                if (gu.Gkcompler[gkid - 1].compler[1] == false)
+                if (gu.Gkcompler[fb.id - 1].compler[1] == false)
                 {
                     Xinxi_ui._instance.gameObject.SetActive(true);
                     Xinxi_ui._instance.text.text = "需要先通关地狱难度";

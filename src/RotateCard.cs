@@ -1,18 +1,13 @@
 using System.Collections.Generic;
-using DunGen.Adapters;
 using UnityEngine;
 using Random = UnityEngine.Random;
-using StarterAssets;
 using System.Linq;
 using System;
 using UnityEngine.UI;
-using Cinemachine;
 using static CanvasManager;
 using static GameManager;
-using static SkillsTree;
 using static Guanka_UI;
 using static ItemInfo;
-using TMPro;
 
 public class RotateCard : MonoBehaviour
 {
@@ -628,11 +623,6 @@ public class RotateCard : MonoBehaviour
         items.Sort(new Comparison<GameObject>((GameObject y, GameObject x) => {
             return x.GetComponent<Mycard>().priority.CompareTo(y.GetComponent<Mycard>().priority);
         }));
-        foreach (var item in items)
-        {
-            Console.WriteLine((bool)item);
-        }
-        Console.ReadKey();
         return items;
     }
 

@@ -1,5 +1,3 @@
-using Cinemachine;
-using StarterAssets;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -28,7 +28,7 @@ public class SoundManager : MonoBehaviour {
 		}
 	}
 
-	public void Play(string audioName , Vector3 pos,string D){
+	public void Play(string audioName , Vector3 pos,string D = "3D"){
 		if (isQuiet) {
 			return;
 		}
