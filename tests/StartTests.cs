@@ -1,0 +1,23 @@
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+    [Fact]
+    public void StartScreenComesInAndLeadsToTheMainMenu()
+    {
+        Game.Start();
+        CanvasManager cm = Game.Canvas.GetComponent<CanvasManager>();
+        Assert.Equal(cm.UpTo_UI.position, cm.StartUp_UI.transform.position);
+        Game.Run("wait 2.5");
+        Assert.True(cm.StartUp_UI.activeInHierarchy);
+        Assert.Equal(cm.UpTo1_UI.position, cm.StartUp_UI.transform.position);
+        Assert.Equal(cm.DownTo1_UI.position, cm.StartDown_UI.transform.position);
+        Assert.False(cm.UsualMiddle_UI.activeSelf);
+        Game.Run("click Canvas/StartDown_UI/Continue", "wait 2");
+        Assert.True(cm.UsualMiddle_UI.activeInHierarchy);
+        Assert.Equal(cm.Middle_UI.position, cm.UsualMiddle_UI.transform.position);
+        Assert.False(cm.StartUp_UI.activeSelf);
+        Assert.False(cm.StartDown_UI.activeSelf);
+    }
+}
