@@ -216,6 +216,7 @@ public static class Scene
         Btn("Upgrade", cm.UsualLeft_UI, () => ii.Dicupdate(1), pm.SetId);
         Btn("Save", cm.UsualLeft_UI, ii.SaveGame);
         ii.sld = Sld("Volume", cm.UsualLeft_UI, 1, v => ii.SoundNum(0));
+        ii.Sound_intensity = 1;
         gm.sld = Sld("CardSpeed", cm.UsualLeft_UI, 0.4f, v => gm.CardSpeed());
 
         // Deck panel
@@ -274,7 +275,7 @@ public static class Scene
             int d = i;
             Btn("Ts_goto" + i, map, () => fm.Ts_goto(d));
         }
-        fm.Tsobj = Go("Tsobj", canvas);
+        fm.Tsobj = Go("Tsobj", canvas, true, 0, 1000);
         fm.Ts_name = Txt("Ts_name", fm.Tsobj);
         fm.Ts_base = Txt("Ts_base", fm.Tsobj);
         Btn("Go", fm.Tsobj, () => fm.Fb_chosse(true));
