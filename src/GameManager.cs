@@ -56,6 +56,8 @@ public class GameManager : MonoBehaviour
         pl.mp_max = pl.mpold_max;
         pl.hp = pl.hp_max;
         pl.mp = pl.mp_max;
+        pl.armor = pl.breaks = pl.mp_breaks = 0;  //上一场的状态已清除, 其数值也归零
+        xuanzeCardList.Clear();  //上一场保留的卡牌不带入新战斗
         pl.Statecreat();
         pl.Stateshow();
         rc.Combatdeck = new List<int>(rc.deck);
