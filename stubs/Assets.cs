@@ -7,15 +7,10 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text;
-        public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
     }
 
-    public class Sprite : Object
-    {
-        public Sprite() { }
-        public Sprite(string name) { this.name = name; }
-    }
+    public class Sprite : Object { }
 
     public class Texture : Object
     {
@@ -25,7 +20,6 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D() { }
-        public Texture2D(string name) { this.name = name; }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
@@ -47,7 +41,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public AudioClip() { }
         public AudioClip(string name) { this.name = name; }
     }
 

@@ -31,7 +31,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void AddPersistentListener<T>(T target, Action<T> call) where T : Object => persistent.Add((target, (o, _) => call((T)o)));
         public void Invoke()
         {
@@ -44,7 +43,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new();
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void AddPersistentListener<T>(T target, Action<T, T0> call) where T : Object => persistent.Add((target, (o, a) => call((T)o, (T0)a)));
         public void Invoke(T0 arg0)
         {
