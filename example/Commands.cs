@@ -8,6 +8,8 @@ using UnityEngine.UI;
 
 public static class Commands
 {
+    static GameObject pressed;  // as in Unity, the pointer up goes to the object the pointer went down on, wherever it has moved
+
     /// <summary>
     /// Runs one command line; an unknown command or path, or an exception in a handler, prints one error line.
     /// </summary>
@@ -20,8 +22,8 @@ public static class Commands
             switch (w[0])
             {
                 case "click": Find(w, 2).GetComponent<Button>().onClick.Invoke(); break;
-                case "down": Find(w, 2).GetComponent<EventTrigger>().onPointerDown.Invoke(); break;
-                case "up": Find(w, 2).GetComponent<EventTrigger>().onPointerUp.Invoke(); break;
+                case "down": (pressed = Find(w, 2)).GetComponent<EventTrigger>().onPointerDown.Invoke(); break;
+                case "up": Find(w, 2, pressed).GetComponent<EventTrigger>().onPointerUp.Invoke(); break;
                 case "mouse": Input.mousePosition = new Vector3(Num(w, 1), Num(w, 2), 0); break;
                 case "slide": Find(w, 3).GetComponent<Slider>().value = Num(w, 2); break;
                 case "wait": Engine.Run(Num(w, 1)); break;
@@ -41,12 +43,17 @@ public static class Commands
         if (w.Length <= i) throw new ArgumentException("missing number");
         return float.Parse(w[i], CultureInfo.InvariantCulture);
     }
-    static GameObject Find(string[] w, int count)
+    /// <summary>
+    /// Finds an active object on the screen (1920 x 1080 around the origin), as a click in Unity reaches only what is shown.
+    /// </summary>
+    static GameObject Find(string[] w, int count, GameObject pressed = null)
     {
         if (w.Length != count) throw new ArgumentException(w[0] + " needs " + (count - 1) + " arguments");
         GameObject g = Path(w[1]);
         if (!g) throw new ArgumentException("no object " + w[1]);
         if (!g.activeInHierarchy) throw new ArgumentException(w[1] + " is not active");
+        Vector3 p = g.transform.position;
+        if (g != pressed && (Mathf.Abs(p.x) > 960 || Mathf.Abs(p.y) > 540)) throw new ArgumentException(w[1] + " is off the screen");
         return g;
     }
     /// <summary>

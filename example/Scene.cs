@@ -123,9 +123,11 @@ public static class Scene
             em.State_tr = Go("State_tr", e).transform;
             return e;
         }
-        GameObject slime = Enemy("史莱姆", 20, 10, 2, 0, new[] { 326, 326, 326, 2, 4, 9 }, 2, 3);
-        slime.GetComponent<Enemy>().Roundduck.Add(new Enemy.Round_duck { Round = 1, difficulty = 0, Duckcard = new List<int> { 326, 6 } });
-        GameObject skeleton = Enemy("骷髅", 25, 12, 3, 4, new[] { 326, 326, 3, 2, 6, 9 }, 2, 3, 414);
+        GameObject slime = Enemy("史莱姆", 10, 10, 2, 0, new[] { 1, 1, 2 }, 2, 3);
+        GameObject skeleton = Enemy("骷髅", 8, 12, 3, 2, new[] { 1, 1, 2, 3 }, 2, 3, 414);
+        for (int r = 1; r <= 30; r++)  // fresh cards each round
+            foreach (GameObject e in new[] { slime, skeleton })
+                e.GetComponent<Enemy>().Roundduck.Add(new Enemy.Round_duck { Round = r, difficulty = 0, Duckcard = new List<int> { 1, 2 } });
 
         // Own objects: ItemInfo, SoundManager, Attackeffict, Enert
         ItemInfo ii = Go("ItemInfo").AddComponent<ItemInfo>();
@@ -176,8 +178,7 @@ public static class Scene
         cm.Start_middle = cm.StartMiddle_UI;
         cm.StartDown_UI = Go("StartDown_UI", canvas, false);
         Btn("New", cm.StartDown_UI, () => cm.ButtonUp(0));
-        Btn("Continue", cm.StartDown_UI, () => cm.ButtonUp(1));
-        Btn("Load", cm.StartDown_UI, () => ii.LoadGame(false));
+        Btn("Continue", cm.StartDown_UI, () => ii.LoadGame(false), () => cm.ButtonUp(1));
 
         // Main menu
         cm.UsualMiddle_UI = Go("UsualMiddle_UI", canvas, false);
@@ -185,9 +186,8 @@ public static class Scene
         cm.UsualRight_UI = Go("UsualRight_UI", canvas, false, 1500, 0);
         cm.UsualUp_UI = Go("UsualUp_UI", canvas, false);
         cm.UsualDown_UI = Go("UsualDown_UI", canvas, false, 0, -1000);
-        Btn("Role", cm.UsualMiddle_UI, () => cm.UsualLeft(true));
         Btn("Deck", cm.UsualMiddle_UI, () => cm.UsualRight(true));
-        Btn("Map", cm.UsualMiddle_UI, () => cm.UsualDown(true));
+        Btn("Map", cm.UsualMiddle_UI, () => cm.UsualDown(true), () => cm.fm.gu.Gkup(0));
         Btn("Back", cm.UsualLeft_UI, () => cm.UsualLeft(false));
         Btn("Back", cm.UsualRight_UI, () => cm.UsualRight(false));
         Btn("Back", cm.UsualUp_UI, () => cm.UsualUp(false));
@@ -210,8 +210,12 @@ public static class Scene
         pm.moneyplay_txt = Txt("moneyplay_txt", cm.UsualLeft_UI);
         pm.ex_txt = Txt("ex_txt", cm.UsualLeft_UI);
         pm.lv_txt = Txt("lv_txt", cm.UsualLeft_UI);
-        Btn("Hero1", cm.StartMiddle_UI, () => pl.Start_state(1), pm.SetId);
-        Btn("Hero2", cm.StartMiddle_UI, () => pl.Start_state(2), pm.SetId);
+        Btn("Role", cm.UsualMiddle_UI, () => cm.UsualLeft(true), pm.SetId);
+        for (int h = 1; h <= 9; h++)
+        {
+            int id = h;
+            Btn("Hero" + id, cm.StartMiddle_UI, () => pl.Start_state(id), pm.SetId);
+        }
         Btn("Enter", cm.StartMiddle_UI, () => cm.ButtonUp(1));
         Btn("Upgrade", cm.UsualLeft_UI, () => ii.Dicupdate(1), pm.SetId);
         Btn("Save", cm.UsualLeft_UI, ii.SaveGame);
@@ -307,7 +311,7 @@ public static class Scene
                 fb.Gkfeatures = id == 3 ? "禁疗" : "";
                 fb.Gkdis_base = new[] { "普通难度", "地狱难度: 敌人更多", "噩梦难度: 敌人更强" };
                 fb.money = 50 * id;
-                fb.ex = 60 * id;
+                fb.ex = 150 * id;
                 fb.Gk_State = id == 3 ? new List<int> { 4003 } : new List<int>();
                 fb.EnemyList = id == 2 ? new List<GameObject> { slime, skeleton } : new List<GameObject> { id % 2 == 1 ? slime : skeleton };
                 fb.EnemyList_Combat = new List<GameObject>();
@@ -380,8 +384,10 @@ public static class Scene
         stateui.AddComponent<State_UI>().text = Txt("Text", stateui);
 
         // Player and cards
-        pl.pls = new List<Player.Play_start> { new Player.Play_start { hpmax_start = 100, mpmax_start = 10 }, new Player.Play_start { hpmax_start = 80, mpmax_start = 15 } };
-        pl.pu = new List<Player.Play_up> { new Player.Play_up { hp_up = 10, mp_up = 2 }, new Player.Play_up { hp_up = 8, mp_up = 3 } };
+        // The nine heroes: starting hp and mp; each level adds a tenth of that hp and a fifth of that mp
+        int[] hps = { 100, 80, 90, 110, 120, 85, 95, 100, 90 }, mps = { 10, 15, 12, 8, 9, 13, 11, 10, 14 };
+        pl.pls = hps.Select((hp, i) => new Player.Play_start { hpmax_start = hp, mpmax_start = mps[i] }).ToList();
+        pl.pu = hps.Select((hp, i) => new Player.Play_up { hp_up = hp / 10, mp_up = mps[i] / 5 }).ToList();
         pl.State_Start = new List<int>();
         pl.Stateprefabe = state;
         pl.Stateprefabe_obj = new List<GameObject>();

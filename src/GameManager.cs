@@ -58,11 +58,11 @@ public class GameManager : MonoBehaviour
         pl.mp = pl.mp_max;
         pl.armor = pl.breaks = pl.mp_breaks = 0;  //上一场的状态已清除, 其数值也归零
         xuanzeCardList.Clear();  //上一场保留的卡牌不带入新战斗
-        pl.Statecreat();
-        pl.Stateshow();
         rc.Combatdeck = new List<int>(rc.deck);
         cm.CombatUp_UI.SetActive(true);
         cm.CombatDown_UI.SetActive(true);
+        pl.Statecreat();  //状态栏显示后再创建, 回合状态的协程才能启动
+        pl.Stateshow();
         cm.UIMove(cm.CombatUp_UI, cm.UpTo1_UI.position);
         cm.UIMove(cm.CombatDown_UI, cm.DownTo1_UI.position);
         gs = GameState.GameStart;
@@ -131,6 +131,8 @@ public class GameManager : MonoBehaviour
         gs = GameState.RoundMediation;
         roundstate = false;
         roundnum_enemy++;
+        if (Enemycs.mp_max - Enemycs.mp > 0)  //回合开始回复魔力
+            Enemycs.Mp_update(Enemycs.mp_max - Enemycs.mp);
         foreach (Enemy.Round_duck rd in Enemycs.Roundduck)
         {
             if (rd.Round == roundnum_enemy && rd.difficulty == fbs.dis)
@@ -167,6 +169,8 @@ public class GameManager : MonoBehaviour
         //玩家回合
         roundstate = true;
         roundnum_play++;
+        if (pl.mp_max - pl.mp > 0)  //回合开始回复魔力
+            pl.Mp_update(pl.mp_max - pl.mp);
         gs = GameState.GameStart;
         rc.length = pl.card_num;
         if (rc.Combatdeck.Count > 0)
@@ -224,9 +228,15 @@ public class GameManager : MonoBehaviour
                 break;
             case 6:  //功能牌
                 if (card.Play)
-                    rc.initID(0, false, (int)card.damage);
+                {
+                    rc.length = (int)card.damage;
+                    rc.init();
+                }
                 else
-                    rc.EnemyCardCreats(0, (int)card.damage, false);
+                {
+                    rc.Enemylength = (int)card.damage;
+                    rc.EnemyCardCreat();
+                }
                 break;
             case 8:  //多类牌
                 if (card.Play)

@@ -688,7 +688,7 @@ public class RotateCard : MonoBehaviour
                 {
                     if (Steor_cos.transform.GetChild(i2).gameObject == cs.gameObject)
                     {
-                        Destroy(Steor_cos.transform.GetChild(i2).gameObject);
+                        Steor_cos.transform.GetChild(i2).gameObject.SetActive(false);  //隐藏而不销毁, 第i2个子物体仍是第i2栏
                         // The slot of the sold item is marked -1 so the store knows it is empty.
                         steor.goods_id[i2] = -1;
                     }

@@ -20,9 +20,10 @@ public class Steor : MonoBehaviour
         {
             Destroy(cos.GetChild(x).gameObject);
         }
-        List<int> ids = ItemInfo._instance.IteminfoDict.Values.Where(c => c.num > 0 && c.itemmoney != "0").Select(c => c.id).ToList();
         for (int i = 0; i < goods_id.Length; i++)
         {
+            //只从库存多于已上架栏数的卡牌中补货
+            List<int> ids = ItemInfo._instance.IteminfoDict.Values.Where(c => c.num > goods_id.Count(g => g == c.id) && c.itemmoney != "0").Select(c => c.id).ToList();
             if (goods_id[i] == 0 && ids.Count > 0)
             {
                 goods_id[i] = ids[Random.Range(0, ids.Count)];
@@ -34,7 +35,7 @@ public class Steor : MonoBehaviour
             center.store = true;
             center.cardid = goods_id[i];
             center.rc = rc;
-            obj.SetActive(goods_id[i] != -1);
+            obj.SetActive(goods_id[i] > 0);
         }
     }
 }

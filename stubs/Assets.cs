@@ -50,8 +50,8 @@ namespace UnityEngine
         public bool loop;
         public float volume = 1, spatialBlend;
         static void Sound(AudioClip c) { if (c != null) Console.WriteLine("sound: " + c.name); }
-        public void PlayOneShot(AudioClip clip) => Sound(clip);
-        public void Play() => Sound(clip);
+        public void PlayOneShot(AudioClip clip) { if (volume > 0) Sound(clip); } // a source at volume 0 is silent
+        public void Play() { if (volume > 0) Sound(clip); }
         public void Stop() { }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) => Sound(clip);
     }

@@ -26,10 +26,10 @@ public class BattleTests
     {
         Game.Rc.deck = new List<int>(deck);
         log += Game.Run("click Canvas/UsualMiddle_UI/Map", "wait 2", "click Canvas/UsualDown_UI/Chapter1/Stage" + stage,
-            "click Canvas/UsualDown_UI/Ts_goto0", "click Canvas/Tsobj/Go", "wait 10");
+            "click Canvas/UsualDown_UI/Ts_goto0", "wait 1.2", "click Canvas/Tsobj/Go", "wait 10");
     }
     void ReturnAndEnterStage1() => Run("click Canvas/Settlement/Return", "wait 2", "click Canvas/UsualDown_UI/Chapter1/Stage1",
-        "click Canvas/UsualDown_UI/Ts_goto0", "click Canvas/Tsobj/Go", "wait 10");
+        "click Canvas/UsualDown_UI/Ts_goto0", "wait 1.2", "click Canvas/Tsobj/Go", "wait 10");
     static void NewGame()
     {
         Game.Start();
@@ -49,6 +49,7 @@ public class BattleTests
     {
         NewGame();
         Slime.hp_max = 8;
+        SlimeHolds(1, 4, 6);
         Fight(1, 3, 3, 3, 3, 3, 3);
         Assert.Equal(GameManager.GameState.RoundUpdate, Game.Gm.gs);
         Assert.Equal(4, Hand.Count);
@@ -61,7 +62,7 @@ public class BattleTests
         Assert.Equal(3, Hand.Count);
 
         Run(End, End, "wait 15");  // the slime hits, shields and heals to 8
-        Assert.Equal(91, Game.Pl.hp);
+        Assert.Equal(98, Game.Pl.hp);
         Assert.Equal(8, En.hp);
         Assert.Equal(GameManager.GameState.RoundUpdate, Game.Gm.gs);
         Assert.Equal(new[] { 3, 3, 3 }, Hand);
@@ -72,10 +73,10 @@ public class BattleTests
         Assert.Equal(GameManager.GameState.GameOver, Game.Gm.gs);
         Assert.True(Game.Obj("Canvas/Settlement").activeSelf);
         Assert.Equal("胜利", St.Victory_txt.text);
-        Assert.Equal("60", St.Ex_txt.text);
+        Assert.Equal("150", St.Ex_txt.text);
         Assert.Equal("50", St.Money_txt.text);
         Assert.Equal(350, Game.Pl.money);
-        Assert.Equal(60, Game.Pl.ex);
+        Assert.Equal((2, 50f), (Game.Pl.Lv, Game.Pl.ex));
         Assert.True(Game.Gu.Gkcompler[0].compler[0]);
         Assert.False(Game.Gu.Gklock[0].Gklock[1]);
 
@@ -97,13 +98,14 @@ public class BattleTests
     public void EachCardTypeTakesEffectAndCostsItsMagic()
     {
         NewGame();
+        Slime.hp_max = 20;
         Game.Pl.mycardstart_num = 10;
         Game.Pl.mpold_max = 20;
         Fight(1, 1, 3, 2, 414, 112, 134, 4, 6, 8, 7);
         Run("wait 10");
         Assert.Equal(10, Hand.Count);
         En.Stateperfab_creat(901, 10);
-        Game.Rc.Combatdeck.AddRange(new[] { 5, 5 });
+        Game.Rc.Combatdeck.AddRange(new[] { 5, 2 });
         Game.Pl.hp = 90;
 
         Play(1);  // basic: physical, the armour takes it
@@ -129,11 +131,14 @@ public class BattleTests
         Run("wait 1");
         Assert.Equal(new[] { 7, 5 }, Hand);
         Assert.True(Game.Rc.item[1].GetComponent<Mycard>().copy);
-        Assert.Equal(new[] { 5, 5 }, Game.Rc.Combatdeck);
+        Assert.Equal(new[] { 5, 2 }, Game.Rc.Combatdeck);
         Assert.Equal(8, Game.Pl.mp);
-        Play(7);  // function: draws 2
-        Assert.Equal(new[] { 5, 5, 5 }, Hand);
+        Play(7);  // function: draws 2 out of the deck, each a card it held
+        Run("wait 2");
+        Assert.Equal(new[] { 2, 5, 5 }, Hand.OrderBy(c => c));
+        Assert.Single(Game.Rc.item, c => c.GetComponent<Mycard>().copy);
         Assert.Empty(Game.Rc.Combatdeck);
+        Assert.Equal("0", Game.Rc.DuckNum.text);
         Assert.Equal(7, Game.Pl.mp);
         Assert.Equal(new[] { 1, 3, 2, 414, 112, 134, 4, 6, 8, 7 }, Game.Gm.historycardList);
         Assert.DoesNotContain("error:", log);
@@ -143,6 +148,7 @@ public class BattleTests
     public void CardThePlayerCannotPayForIsNotLitAndCannotBePlayed()
     {
         NewGame();
+        Slime.hp_max = 20;
         Game.Pl.mpold_max = 9;
         Fight(1, 3, 3, 3, 3);
         Assert.All(Game.Rc.item, c => Assert.Equal(1, c.GetComponent<Mycard>().cardState));
@@ -191,8 +197,8 @@ public class BattleTests
         // priorities 9 > 2 > 414 > 134 > 6 > 326; costs 20, 2, 1, 2, 0, 0
         SlimeHolds(326, 6, 134, 9, 414, 2);
         Fight(1, 1, 1, 1, 1, 1, 1);
-        En.mp = 3;
-        En.hp = 10;
+        En.mp = En.mp_max = 3;
+        En.hp = 5;
 
         Run(End, End, "wait 20");
         Assert.Equal(new[] { 2, 414, 6, 326 }, Game.Gm.historycardList);
@@ -200,7 +206,7 @@ public class BattleTests
         Assert.Equal(new[] { 9, 134 }, Game.Rc.item_enemy.Select(c => c.GetComponent<Mycard>().cardID));
         Assert.Equal(2, Num(Game.Pl.State, 414));  // the enemy's target-0 status lands on the player
         Assert.Equal(89, Game.Pl.hp);  // 6, then 3 + 2 from 414
-        Assert.Equal(15, En.hp);
+        Assert.Equal(10, En.hp);
         Assert.Equal(GameManager.GameState.RoundUpdate, Game.Gm.gs);
         Assert.DoesNotContain("error:", log);
     }
@@ -217,7 +223,7 @@ public class BattleTests
         Assert.Equal("骷髅", En.enemyname);
         Assert.False(slime);
         Assert.Equal(1, Game.Obj("Canvas/CombatUp_UI/Enemy_UI").transform.childCount);
-        Assert.Equal((25f, 4f), (En.hp, En.armor));
+        Assert.Equal((8f, 2f), (En.hp, En.armor));
         Assert.Contains(414, States(En.State));
         Assert.Equal(3, Game.Rc.item_enemy.Count);
         Assert.Equal(3, Game.Rc.enemycard.childCount);
@@ -228,9 +234,9 @@ public class BattleTests
         En.hp = 6;
         Play(3);  // 5 + 1 from its 414
         Assert.Equal("胜利", St.Victory_txt.text);
-        Assert.Equal(("120", "100"), (St.Ex_txt.text, St.Money_txt.text));
-        Assert.Equal("等级提升至<color=yellow>Lv2</color>", St.Lv_txt.text);
-        Assert.Equal((2, 400f), (Game.Pl.Lv, Game.Pl.money));
+        Assert.Equal(("300", "100"), (St.Ex_txt.text, St.Money_txt.text));
+        Assert.Equal("等级提升至<color=yellow>Lv3</color>", St.Lv_txt.text);
+        Assert.Equal((3, 400f), (Game.Pl.Lv, Game.Pl.money));
         Assert.True(Game.Gu.Gkcompler[1].compler[0]);
         Assert.False(Game.Gu.Fblock[1]);  // last stage of the chapter: the next chapter opens
         Assert.DoesNotContain("error:", log);
@@ -252,7 +258,7 @@ public class BattleTests
         Assert.Equal(new[] { 134, 4, 326 }, Game.Gm.historycardList);
         Assert.Equal(2, Game.Rc.item_enemy.Count);
         Assert.Equal((100f, 2f), (Game.Pl.hp, Game.Pl.armor));
-        Assert.Equal((350f, 60f), (Game.Pl.money, Game.Pl.ex));
+        Assert.Equal((350f, 50f), (Game.Pl.money, Game.Pl.ex));
         Assert.Equal("胜利", St.Victory_txt.text);
         Assert.Single(log.Split('\n'), l => l.Trim() == "sound: 胜利");
         Assert.True(Game.Gu.Gkcompler[0].compler[0]);
@@ -263,7 +269,7 @@ public class BattleTests
         Assert.Equal(new[] { 2001, 2002 }, States(Game.Pl.State));
         Assert.Empty(Game.Gm.historycardList);
         Run(End, End, "wait 10");
-        Assert.Equal(91, Game.Pl.hp);
+        Assert.Equal(101, Game.Pl.hp);  // 110 at Lv2
         Assert.Equal(350, Game.Pl.money);
         Assert.DoesNotContain("error:", log);
     }

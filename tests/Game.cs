@@ -61,7 +61,7 @@ public static class Game
     /// <summary>
     /// From the main menu into a stage of the first chapter, until the opening hand is drawn.
     /// </summary>
-    public static void Fight(int stage = 1) => Run("click Canvas/UsualMiddle_UI/Map", "wait 2", "click Canvas/UsualDown_UI/Chapter1/Stage" + stage, "click Canvas/UsualDown_UI/Ts_goto0", "click Canvas/Tsobj/Go", "wait 10");
+    public static void Fight(int stage = 1) => Run("click Canvas/UsualMiddle_UI/Map", "wait 2", "click Canvas/UsualDown_UI/Chapter1/Stage" + stage, "click Canvas/UsualDown_UI/Ts_goto0", "wait 1.2", "click Canvas/Tsobj/Go", "wait 10");
     /// <summary>
     /// Drags hand card i up out of the hand and lets it go, then waits for it to resolve.
     /// </summary>

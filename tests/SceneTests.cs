@@ -252,7 +252,8 @@ public class SceneTests
 
         Game.Start(); // the program started again, on the same save
         File.Copy(save, Path.Combine(Application.dataPath, "Resources", "Bybin.txt"));
-        Assert.Equal("", Game.Run("wait 2", "click Canvas/StartDown_UI/Load"));
+        Assert.Equal("", Game.Run("wait 2", "click Canvas/StartDown_UI/Continue", "wait 2"));
+        Assert.Equal(Cm.Middle_UI.position, Cm.UsualMiddle_UI.transform.position);
         Assert.Equal(777, Game.Pl.money);
         Assert.Equal(deck, Game.Rc.deck);
         Assert.Equal(library, Game.Rc.librarys);
@@ -261,17 +262,17 @@ public class SceneTests
     }
 
     [Fact]
-    public void LoadWithoutSavePrintsAnErrorAndTheGameGoesOn()
+    public void ContinueWithoutSavePrintsAnErrorAndStaysOnTheStartScreen()
     {
         Game.Start();
-        string output = Game.Run("wait 2", "click Canvas/StartDown_UI/Load");
+        string output = Game.Run("wait 2", "click Canvas/StartDown_UI/Continue", "wait 2");
         Assert.StartsWith("error: ", output);
         Assert.Contains("Bybin.txt", output);
         Assert.Equal(300, Game.Pl.money);
         Assert.Equal(10, Game.Rc.deck.Count);
-        Game.Run("click Canvas/StartDown_UI/Continue", "wait 2");
-        Assert.True(Cm.UsualMiddle_UI.activeInHierarchy);
-        Assert.Equal(Cm.Middle_UI.position, Cm.UsualMiddle_UI.transform.position);
+        Assert.False(Cm.UsualMiddle_UI.activeSelf);
+        Assert.True(Cm.StartDown_UI.activeInHierarchy);
+        Assert.Equal(0, Game.Pl.id);
     }
 
     [Fact]

@@ -14,7 +14,7 @@ public class StartTests
         Assert.Equal(cm.UpTo1_UI.position, cm.StartUp_UI.transform.position);
         Assert.Equal(cm.DownTo1_UI.position, cm.StartDown_UI.transform.position);
         Assert.False(cm.UsualMiddle_UI.activeSelf);
-        Game.Run("click Canvas/StartDown_UI/Continue", "wait 2");
+        Game.Run("click Canvas/StartDown_UI/New", "click Canvas/StartMiddle_UI/Hero1", "click Canvas/StartMiddle_UI/Enter", "wait 2");
         Assert.True(cm.UsualMiddle_UI.activeInHierarchy);
         Assert.Equal(cm.Middle_UI.position, cm.UsualMiddle_UI.transform.position);
         Assert.False(cm.StartUp_UI.activeSelf);
