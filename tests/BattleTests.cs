@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -22,14 +23,32 @@ public class BattleTests
         Transform card = Game.Rc.item.First(c => c.GetComponent<Mycard>().cardID == id).transform;
         log += Game.Play(Game.Rc.root.Cast<Transform>().Where(t => t.name == "items(Clone)").ToList().IndexOf(card));
     }
+    // From the open map into a stage of the first chapter, until the opening hand is drawn.
+    void Enter(int stage) => Run("click Canvas/UsualDown_UI/Chapter1/Stage" + stage, "click Canvas/UsualDown_UI/Ts_goto0", "wait 1.2", "click Canvas/Tsobj/Go", "wait 10");
     void Fight(int stage, params int[] deck)
     {
         Game.Rc.deck = new List<int>(deck);
-        log += Game.Run("click Canvas/UsualMiddle_UI/Map", "wait 2", "click Canvas/UsualDown_UI/Chapter1/Stage" + stage,
-            "click Canvas/UsualDown_UI/Ts_goto0", "wait 1.2", "click Canvas/Tsobj/Go", "wait 10");
+        Run("click Canvas/UsualMiddle_UI/Map", "wait 2");
+        Enter(stage);
     }
-    void ReturnAndEnterStage1() => Run("click Canvas/Settlement/Return", "wait 2", "click Canvas/UsualDown_UI/Chapter1/Stage1",
-        "click Canvas/UsualDown_UI/Ts_goto0", "wait 1.2", "click Canvas/Tsobj/Go", "wait 10");
+    void ReturnAndEnterStage1()
+    {
+        Run("click Canvas/Settlement/Return", "wait 2");
+        Enter(1);
+    }
+    void Until(Func<bool> done)
+    {
+        for (int i = 0; i < 2000 && !done(); i++) Run("wait 0.02");
+    }
+    // Each turn: drags up the hand's first card a few times, then ends the turn; until the fight is over.
+    void PlayFirstCardsUntilOver(int tries)
+    {
+        for (int turn = 0; turn < 30 && Game.Gm.gs != GameManager.GameState.GameOver; turn++)
+        {
+            for (int i = 0; i < tries && Game.Rc.item.Count > 0 && Game.Gm.gs == GameManager.GameState.RoundUpdate; i++) log += Game.Play(0);
+            Run(End, End, "wait 15");
+        }
+    }
     static void NewGame()
     {
         Game.Start();
@@ -295,6 +314,91 @@ public class BattleTests
         Assert.Equal(100, Game.Pl.hp);
         Assert.Equal(new[] { 1 }, Hand);
         Assert.Equal(new[] { 1, 1 }, Game.Rc.Combatdeck);
+        Assert.DoesNotContain("error:", log);
+    }
+
+    [Fact]
+    public void EachSideGetsItsMissingManaBackAtTheStartOfItsTurn()
+    {
+        NewGame();
+        SlimeHolds(2, 2);  // its first turn spends 4 of its 10
+        Fight(1, 3, 3, 3, 3, 3, 3);
+        Play(3);
+        Assert.Equal(7, Game.Pl.mp);
+        Run(End, End);
+        Until(() => Game.Gm.roundnum_play == 1);
+        Assert.Matches(@"CombatDown_UI/hp_txt/Num_txt\(Clone\)(\[\d\])?: <color=blue>\+3</color>", Game.Run("show"));
+        Assert.Equal((10f, 6f), (Game.Pl.mp, En.mp));
+
+        Run("wait 10", End, End);
+        Assert.Matches(@"史莱姆\(Clone\)/hp_txt/Num_txt\(Clone\)(\[\d\])?: <color=blue>\+4</color>", Game.Run("show"));
+        Assert.Equal(10, En.mp);
+        Assert.DoesNotContain("error:", log);
+    }
+
+    [Fact]
+    public void EnemyFunctionCardDrawsItsNumberOutOfItsDeck()
+    {
+        NewGame();
+        SlimeHolds(7);
+        Slime.cardstart_num = 1;
+        Slime.cardnum = 0;
+        Fight(1, 1, 1, 1, 1);
+        En.Combatduck.AddRange(new[] { 326, 4 });
+        Run(End, End, "wait 20");
+        Assert.Equal(new[] { 7, 4, 326 }, Game.Gm.historycardList);
+        Assert.Empty(En.Combatduck);
+        Assert.Equal((97f, 5f), (Game.Pl.hp, En.armor));
+        Assert.DoesNotContain("error:", log);
+    }
+
+    [Fact]
+    public void TickingStartingStatusStartsWithTheFightAndActsOnItsRound()
+    {
+        Game.Start();
+        Run("wait 2", "click Canvas/StartDown_UI/New", "click Canvas/StartMiddle_UI/Hero8", "click Canvas/StartMiddle_UI/Enter", "wait 2");
+        Fight(1, 4, 4, 4, 4, 4, 4);
+        Assert.Equal(new[] { 2022, 2023 }, States(Game.Pl.State));
+        while (Game.Pl.State.Count == 2 && Game.Gm.roundnum_play < 6)
+        {
+            Run(End, End);
+            Until(() => Game.Gm.gs == GameManager.GameState.RoundUpdate);
+        }
+        int gained = States(Game.Pl.State).Last();  // 混沌: a random hero trait, never 2002 or 坚韧
+        Assert.InRange(gained, 2001, 2021);
+        Assert.DoesNotContain(gained, new[] { 2002, 2008 });
+        Assert.DoesNotContain("error:", log);
+    }
+
+    [Fact]
+    public void StagesOneAndTwoAreWonFromANewGameAndOpenTheSecondChapter()
+    {
+        NewGame();
+        Run("click Canvas/UsualMiddle_UI/Map", "wait 2");
+        Enter(1);
+        PlayFirstCardsUntilOver(8);
+        Assert.Equal("胜利", St.Victory_txt.text);
+        Run("click Canvas/Settlement/Return", "wait 2");
+        Enter(2);
+        PlayFirstCardsUntilOver(8);
+        Assert.Equal("胜利", St.Victory_txt.text);
+        Assert.Equal("骷髅", En.enemyname);
+        Assert.False(Game.Gu.Fblock[1]);
+        Run("click Canvas/Settlement/Return", "wait 2", "click Canvas/UsualDown_UI/Right");
+        Assert.True(Game.Obj("Canvas/UsualDown_UI/Chapter2").activeSelf);
+        Assert.DoesNotContain("error:", log);
+    }
+
+    [Fact]
+    public void EndingEveryTurnInStageTwoIsLost()
+    {
+        NewGame();
+        Game.Gu.Gklock[0].Gklock[1] = false;
+        Run("click Canvas/UsualMiddle_UI/Map", "wait 2");
+        Enter(2);
+        PlayFirstCardsUntilOver(0);
+        Assert.Equal("失败", St.Victory_txt.text);
+        Assert.Equal("史莱姆", En.enemyname);
         Assert.DoesNotContain("error:", log);
     }
 }

@@ -46,9 +46,9 @@ public class SceneTests
         Game.Start();
         Game.Run("wait 2", "click Canvas/StartDown_UI/New");
         Assert.Equal("", Game.Text("Canvas/UsualLeft_UI/lv_txt"));
-        Game.Run("click Canvas/StartMiddle_UI/Hero2", "click Canvas/StartMiddle_UI/Hero1"); // the first choice stays
-        Assert.Equal(2, Game.Pl.id);
-        Assert.Equal(new[] { 2004, 2005, 2006 }, Game.Pl.State_Start);
+        Game.Run("click Canvas/StartMiddle_UI/Hero9", "click Canvas/StartMiddle_UI/Hero1"); // the first choice stays
+        Assert.Equal(9, Game.Pl.id);
+        Assert.Equal(new[] { 2024, 2025 }, Game.Pl.State_Start);
         Assert.Equal("Lv.1", Game.Text("Canvas/UsualLeft_UI/lv_txt"));
         Assert.Equal("0/100", Game.Text("Canvas/UsualLeft_UI/ex_txt"));
         Assert.Equal("300", Game.Text("Canvas/UsualLeft_UI/moneyplay_txt"));
@@ -56,8 +56,9 @@ public class SceneTests
         Assert.Equal("150", Game.Text("Canvas/UsualLeft_UI/money_txt"));
         Game.Run("click Canvas/StartMiddle_UI/Enter", "wait 2");
         Game.Fight();
-        Assert.Equal("80/80", Game.Text("Canvas/CombatDown_UI/hp_txt"));
-        Assert.Equal("15/15", Game.Text("Canvas/CombatDown_UI/mp_txt"));
+        Assert.Equal("90/90", Game.Text("Canvas/CombatDown_UI/hp_txt"));
+        Assert.Equal("14/14", Game.Text("Canvas/CombatDown_UI/mp_txt"));
+        Assert.Equal(new[] { 2024, 2025 }, Game.Pl.State.Select(s => s.id));
     }
 
     [Fact]
@@ -85,6 +86,12 @@ public class SceneTests
         Assert.Equal(0.3f, Game.Obj("SoundManager").GetComponent<SoundManager>().audioSource.volume);
         Assert.Equal(0.3f, ItemInfo._instance.Sound_intensity);
         Assert.Equal(2f, Game.Gm.cardplayspeed);
+
+        // at volume 0 a stage button's click is silent, above 0 it sounds again
+        string Stage1() => Game.Run("click Canvas/UsualLeft_UI/Back", "wait 1.5", "click Canvas/UsualMiddle_UI/Map", "wait 1.5", "click " + Map + "Chapter1/Stage1",
+            "click " + Map + "Back", "wait 1.5", "click Canvas/UsualMiddle_UI/Role", "wait 1.5");
+        Assert.DoesNotContain("sound:", Game.Run("slide Canvas/UsualLeft_UI/Volume 0") + Stage1());
+        Assert.Contains("sound: 按键1", Game.Run("slide Canvas/UsualLeft_UI/Volume 0.5") + Stage1());
     }
 
     [Fact]
@@ -125,6 +132,8 @@ public class SceneTests
         Menu();
         OpenMap();
         Assert.Equal(Cm.Middle_UI.position, Cm.UsualDown_UI.transform.position);
+        Assert.False(Game.Obj(Map + "Chapter1/Stage1").GetComponent<Animator>().GetBool("Lock")); // unlocked
+        Assert.True(Game.Obj(Map + "Chapter1/Stage2").GetComponent<Animator>().GetBool("Lock"));
         Game.Run("click " + Map + "Right"); // the next region is still locked
         Assert.Equal("幽暗森林", Game.Text(Map + "fb"));
         Assert.Equal("冰封雪山", Game.Text(Map + "fb_2"));
@@ -167,6 +176,8 @@ public class SceneTests
         OpenMap();
         Assert.Equal("请先选择一个副本", Say("click " + Map + "Ts_goto0"));
         Assert.Equal("关卡还未解锁", Say("click " + Map + "Chapter1/Stage2", "click " + Map + "Ts_goto0"));
+        Assert.Equal("error: Canvas/Tsobj/Go is off the screen\n", Game.Run("click Canvas/Tsobj/Go", "wait 1").Replace("\r", ""));
+        Assert.False(InFight());
         Assert.Equal("需要先通关普通难度", Say("click " + Map + "Chapter1/Stage1", "click " + Map + "Ts_goto1"));
         Assert.Equal("需要先通关地狱难度", Say("click " + Map + "Ts_goto2"));
         var deck = Game.Rc.deck.ToList();
