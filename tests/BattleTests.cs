@@ -23,13 +23,11 @@ public class BattleTests
         Transform card = Game.Rc.item.First(c => c.GetComponent<Mycard>().cardID == id).transform;
         log += Game.Play(Game.Rc.root.Cast<Transform>().Where(t => t.name == "items(Clone)").ToList().IndexOf(card));
     }
-    // From the open map into a stage of the first chapter, until the opening hand is drawn.
-    void Enter(int stage) => Run("click Canvas/UsualDown_UI/Chapter1/Stage" + stage, "click Canvas/UsualDown_UI/Ts_goto0", "wait 1.2", "click Canvas/Tsobj/Go", "wait 10");
+    void Enter(int stage) => log += Game.Enter(stage);
     void Fight(int stage, params int[] deck)
     {
         Game.Rc.deck = new List<int>(deck);
-        Run("click Canvas/UsualMiddle_UI/Map", "wait 2");
-        Enter(stage);
+        log += Game.Fight(stage);
     }
     void ReturnAndEnterStage1()
     {

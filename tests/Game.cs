@@ -59,9 +59,13 @@ public static class Game
     /// </summary>
     public static void ToMenu() => Run("wait 2", "click Canvas/StartDown_UI/New", "click Canvas/StartMiddle_UI/Hero1", "click Canvas/StartMiddle_UI/Enter", "wait 2");
     /// <summary>
-    /// From the main menu into a stage of the first chapter, until the opening hand is drawn.
+    /// From the open map into a stage of the first chapter, until the opening hand is drawn; returns what it printed.
     /// </summary>
-    public static void Fight(int stage = 1) => Run("click Canvas/UsualMiddle_UI/Map", "wait 2", "click Canvas/UsualDown_UI/Chapter1/Stage" + stage, "click Canvas/UsualDown_UI/Ts_goto0", "wait 1.2", "click Canvas/Tsobj/Go", "wait 10");
+    public static string Enter(int stage) => Run("click Canvas/UsualDown_UI/Chapter1/Stage" + stage, "click Canvas/UsualDown_UI/Ts_goto0", "wait 1.2", "click Canvas/Tsobj/Go", "wait 10");
+    /// <summary>
+    /// From the main menu into a stage of the first chapter, until the opening hand is drawn; returns what it printed.
+    /// </summary>
+    public static string Fight(int stage = 1) => Run("click Canvas/UsualMiddle_UI/Map", "wait 2") + Enter(stage);
     /// <summary>
     /// Drags hand card i up out of the hand and lets it go, then waits for it to resolve.
     /// </summary>
