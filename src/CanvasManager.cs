@@ -360,8 +360,5 @@ public class CanvasManager : MonoBehaviour
         {
             obj[i].SetActive(false);
         }
-        // This stops every coroutine on this component, so any other ObjSetActive still waiting is
-        // cancelled and its objects stay active.
-        StopAllCoroutines();
     }
 }

@@ -248,6 +248,7 @@ public class CardShow : MonoBehaviour
         // truncates, so 2.7 shows as 2.
         if (magic != 0 || cardtype == 3)
         {
+            magic_img.SetActive(true);
             magic_txt.text = ((int)magic).ToString();
         }
         else

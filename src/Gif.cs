@@ -16,6 +16,7 @@ public class Gif : MonoBehaviour
         Stream s = new FileStream(Application.dataPath + "/Image/Enemy/" + image.texture.name + ".gif", FileMode.Open, FileAccess.Read);
         byte[] data = new byte[s.Length];
         s.Read(data, 0, (int)s.Length);
+        s.Close();
         StartCoroutine(UniGif.GetTextureListCoroutine(data, LoadGifHandler));
     }
 

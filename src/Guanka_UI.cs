@@ -58,7 +58,7 @@ public class Guanka_UI : MonoBehaviour
     //地区切换
     public void Gkup(int i)
     {
-        if (Fblock[Fb + i] == false)
+        if (Fblock[Mathf.Clamp(Fb + i, 0, Fblock.Count - 1)] == false)
         {
             fm.Show_null();
             if (i != 0)

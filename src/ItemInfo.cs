@@ -84,9 +84,9 @@ public class ItemInfo : MonoBehaviour
         {
             if (str != itemInfoStr[0])
             {
-                if (str.Substring(0, 1) != "*")
+                if (!str.StartsWith('*'))
                 {
-                    if (str != "\r")
+                    if (str.Trim() != "")
                     {
                         string[] strInfoStrArr = str.Split(',');
                         Items itemInfo = new Items();
@@ -112,6 +112,7 @@ public class ItemInfo : MonoBehaviour
         string[] itemInfoStr = itemInfo_enemyText.text.Split('\n');
         foreach (string str in itemInfoStr)
         {
+            if (str.Trim() == "") continue;
             string[] strInfoStrArr = str.Split(',');
             plot itemInfo = new plot();
             itemInfo.id = int.Parse(strInfoStrArr[0]);
@@ -273,7 +274,7 @@ public class ItemInfo : MonoBehaviour
         if(Application.platform ==RuntimePlatform.Android)
         file = File.Create(Application.persistentDataPath + "/Bybin.txt");
         else
-            file = File.Create(Application.dataPath + "/Resources/Bybin.txt");
+            file = File.Create(Directory.CreateDirectory(Application.dataPath + "/Resources").FullName + "/Bybin.txt");
         bf.Serialize(file, save);                           
         file.Close();
     }
@@ -286,8 +287,15 @@ public class ItemInfo : MonoBehaviour
             file = File.Open(Application.persistentDataPath + "/Bybin.txt", FileMode.Open);
         else
             file = File.Open(Application.dataPath + "/Resources/Bybin.txt", FileMode.Open);
-        Save save = (Save)bf.Deserialize(file);
-        file.Close();
+        Save save;
+        try
+        {
+            save = (Save)bf.Deserialize(file);
+        }
+        finally
+        {
+            file.Close();
+        }
         SetGame(save,a);
     }
     #endregion

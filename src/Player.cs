@@ -229,8 +229,8 @@ public class Player : MonoBehaviour
                     case 2010:
                         if (!player)
                         {
-                            // States 2010 and 2023 on the enemy reflect damage back to it, and
-                            // 2010 reflects half of it and only when the source is not the player.
+                            // 2010 (嗜血) heals the enemy by half of a hit it dealt, so the
+                            // negated half is positive; 2023 (同命) hurts it by the same hit.
                             Enemycs.Hp_update(-(damage / 2), true);
                         }
                         break;

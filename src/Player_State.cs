@@ -199,14 +199,13 @@ public class Player_State : MonoBehaviour
         }
     }
     /// <summary>
-    /// Each 3 points of mpcount_play is spent before the hit. After the 0.1 s wait, a second 3 is
-    /// taken off without another hit, so 6 points give only one hit.
+    /// Each 3 points of mpcount_play give one hit and are spent after the 0.1 s wait, so 6 points
+    /// give two hits.
     /// </summary>
     IEnumerator Mpcount_Play()
     {
         while(true){
             yield return new WaitUntil(()=>mpcount_play >=3f);
-            mpcount_play -= 3f;
             if (id == 116){
                 em.Hp_update(-1, true, true);
             }else if (id == 117){
@@ -222,7 +221,6 @@ public class Player_State : MonoBehaviour
     {
         while(true){
             yield return new WaitUntil(()=>mpminuscount_play >= 3f);
-            mpminuscount_play -= 3f;
             pl.Hp_update(-6, true, true);
             yield return new WaitForSeconds(0.1f);
             if (mpminuscount_play >= 3f){
@@ -253,7 +251,7 @@ public class Player_State : MonoBehaviour
         }
     }
     /// <summary>
-    /// Unlike the player version, the counter is spent only after the wait, so it cannot fire twice
+    /// As in the player version, the counter is spent only after the wait, so it cannot fire twice
     /// for the same 3 points.
     /// </summary>
     IEnumerator Mpcount_Enemy()

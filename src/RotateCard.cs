@@ -520,14 +520,14 @@ public class RotateCard : MonoBehaviour
                 break;
             }
         }
-        // A matching type exists, so random picks are repeated until one of that type turns up;
-        // the index range uses Combatduck.Count while indexing duck.
+        // A matching type exists in Combatduck, so random picks from it are repeated until one of
+        // that type turns up.
         if (i > 0)  //盲猜一张有的技能
         {
-            Items itemsinfo = ItemInfo._instance.GetItemInfoById(Enemycs.duck[UnityEngine.Random.Range(0, Enemycs.Combatduck.Count)]);
+            Items itemsinfo = ItemInfo._instance.GetItemInfoById(Enemycs.Combatduck[UnityEngine.Random.Range(0, Enemycs.Combatduck.Count)]);
             while (itemsinfo.itemtype != cardtype)
             {
-                itemsinfo = ItemInfo._instance.GetItemInfoById(Enemycs.duck[UnityEngine.Random.Range(0, Enemycs.Combatduck.Count)]);
+                itemsinfo = ItemInfo._instance.GetItemInfoById(Enemycs.Combatduck[UnityEngine.Random.Range(0, Enemycs.Combatduck.Count)]);
             }
             i = itemsinfo.id;
         }

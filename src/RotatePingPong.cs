@@ -9,7 +9,7 @@ public class RotatePingPong : MonoBehaviour
 
     void Start()
     {
-        var euler = transform.rotation.eulerAngles;
+        var euler = transform.localEulerAngles;
         _startAngle = euler.y - Rotation;
         _endAngle = euler.y + Rotation;
     }

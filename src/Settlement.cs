@@ -30,6 +30,7 @@ public class Settlement : MonoBehaviour
             SoundManager._instance.Play(victory, new Vector3(0, 0, 0), "2D");  //声音
         Ex_txt.text = ex.ToString(); Money_txt.text = money.ToString(); 
         Victory_txt.text = victory; Reward_txt.text = ""; Lv_txt.text = "";
+        foreach (Transform t in cos) if (t != Reward_txt.transform) Destroy(t.gameObject);  //清除上次的奖励
 
         if (victory == "胜利")  //创建奖励
         {

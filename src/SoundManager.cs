@@ -51,6 +51,7 @@ public class SoundManager : MonoBehaviour {
 	/// </summary>
 	public void playAudio(int i){		
 		FCAudio.clip = FuChuAudio[i];
+		FCAudio.loop = false;
 		FCAudio.Play();
 
 	}
@@ -79,7 +80,6 @@ public class SoundManager : MonoBehaviour {
 	/// </summary>
 	public void playLoop(int i){		
 		FCAudio.clip = FuChuAudio[i];
-		// loop stays true after this call, so a later playAudio on FCAudio also repeats.
 		FCAudio.loop = true;
 		FCAudio.Play ();
 	}

@@ -68,6 +68,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
         public void SetTrigger(string name) => since = Engine.time;
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new() { normalizedTime = (Engine.time - since) / 1f };
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new() { normalizedTime = enabled ? (Engine.time - since) / 1f : 0 }; // a disabled Animator doesn't play
     }
 }

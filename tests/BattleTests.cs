@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class BattleTests
@@ -153,7 +154,8 @@ public class BattleTests
         Play(7);  // function: draws 2 out of the deck, each a card it held
         Run("wait 2");
         Assert.Equal(new[] { 2, 5, 5 }, Hand.OrderBy(c => c));
-        Assert.Single(Game.Rc.item, c => c.GetComponent<Mycard>().copy);
+        Mycard copy = Game.Rc.item.Single(c => c.GetComponent<Mycard>().copy).GetComponent<Mycard>();
+        Assert.Same(copy.lm[0], copy.GetComponent<Image>().material);  // faded in all the way
         Assert.Empty(Game.Rc.Combatdeck);
         Assert.Equal("0", Game.Rc.DuckNum.text);
         Assert.Equal(7, Game.Pl.mp);
@@ -351,6 +353,35 @@ public class BattleTests
     }
 
     [Fact]
+    public void EnemyMultiCardCopiesAnAttackCardLeftInItsDeck()
+    {
+        NewGame();
+        SlimeHolds(5, 8);
+        Slime.cardstart_num = 2;
+        Slime.cardnum = 0;
+        Fight(1, 1, 1, 1, 1);
+        En.Combatduck.Add(2);
+        Run(End, End, "wait 20");
+        Assert.Equal(new[] { 5, 8, 2 }, Game.Gm.historycardList);
+        Assert.Equal(new[] { 2 }, En.Combatduck);  // the copy leaves the deck as it was
+        Assert.DoesNotContain("error:", log);
+    }
+
+    [Fact]
+    public void ManaStatusActsOnceForEachThreePoints()
+    {
+        NewGame();
+        Slime.hp_max = 20;
+        Fight(1, 4, 4, 4, 4);
+        Game.Pl.Stateperfab_creat(117, 1);
+        Game.Pl.Mp_update(6);  // two hits of 3 on the enemy
+        Game.Pl.Mp_update(-6);  // two hits of 6 on the player
+        Run("wait 1");
+        Assert.Equal((14f, 88f), (En.hp, Game.Pl.hp));
+        Assert.DoesNotContain("error:", log);
+    }
+
+    [Fact]
     public void TickingStartingStatusStartsWithTheFightAndActsOnItsRound()
     {
         Game.Start();
@@ -372,6 +403,8 @@ public class BattleTests
     public void StagesOneAndTwoAreWonFromANewGameAndOpenTheSecondChapter()
     {
         NewGame();
+        foreach (var r in Game.Gu.Gk_Reward)
+            for (int j = 0; j < r.Gk_rewards.Count; j++) r.Gk_rewards[j] = new Gk_rewards { cardid = r.Gk_rewards[j].cardid, num = 9, probability = 100 };
         Run("click Canvas/UsualMiddle_UI/Map", "wait 2");
         Enter(1);
         PlayFirstCardsUntilOver(8);
@@ -381,6 +414,7 @@ public class BattleTests
         PlayFirstCardsUntilOver(8);
         Assert.Equal("胜利", St.Victory_txt.text);
         Assert.Equal("骷髅", En.enemyname);
+        Assert.Equal(2, Game.Obj("Canvas/Settlement/Rewards").transform.childCount);  // its two rewards, none left from stage 1
         Assert.False(Game.Gu.Fblock[1]);
         Run("click Canvas/Settlement/Return", "wait 2", "click Canvas/UsualDown_UI/Right");
         Assert.True(Game.Obj("Canvas/UsualDown_UI/Chapter2").activeSelf);

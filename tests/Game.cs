@@ -10,7 +10,10 @@ using Xunit;
 
 public static class Game
 {
-    public static void Start()
+    /// <summary>
+    /// Starts on a fresh copy of the data, which edit may change first; returns what the start printed.
+    /// </summary>
+    public static string Start(Action<string> edit = null)
     {
         string dir = Path.Combine(Path.GetTempPath(), "cardgame-" + Guid.NewGuid().ToString("N"));
         string data = Path.Combine(AppContext.BaseDirectory, "data");
@@ -20,28 +23,33 @@ public static class Game
             Directory.CreateDirectory(Path.GetDirectoryName(to));
             File.Copy(f, to);
         }
+        edit?.Invoke(dir);
         Application.dataPath = dir;
         Engine.Reset();
-        Scene.Build();
-        Engine.Load();
-        Engine.Step();
+        return Printed(() =>
+        {
+            Scene.Build();
+            Engine.Load();
+            Engine.Step();
+        });
     }
     /// <summary>
     /// Runs command lines as the start program does and returns what they printed.
     /// </summary>
-    public static string Run(params string[] lines)
+    public static string Run(params string[] lines) => Printed(() =>
+    {
+        foreach (string l in lines)
+        {
+            Commands.Run(l);
+            Engine.Step();
+        }
+    });
+    static string Printed(Action a)
     {
         TextWriter old = Console.Out;
         StringWriter sw = new StringWriter();
         Console.SetOut(sw);
-        try
-        {
-            foreach (string l in lines)
-            {
-                Commands.Run(l);
-                Engine.Step();
-            }
-        }
+        try { a(); }
         finally { Console.SetOut(old); }
         return sw.ToString();
     }

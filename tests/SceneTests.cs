@@ -106,9 +106,11 @@ public class SceneTests
         Game.Run("click " + Box + "Cards");
         Assert.False(Game.Obj(Box + "LibraryView").activeSelf);
         Assert.Equal(10, Game.Obj(Deck).transform.childCount);
+        Game.Run("click " + Deck + "/items(Clone)[0]", "click Canvas/Card_Show/card");
         Game.Run("click " + Deck + "/items(Clone)[4]"); // a deck card opens the big view
         Assert.True(Game.Rc.Card_Show.activeSelf);
         Assert.Equal("重击", Game.Text("Canvas/Card_Show/card/cardname"));
+        Assert.True(Game.Obj("Canvas/Card_Show/card/magic_img").activeSelf); // hidden for 普通攻击's 0, shown again
         Game.Run("click Canvas/Card_Show/card");
         Assert.False(Game.Rc.Card_Show.activeSelf);
 
@@ -258,6 +260,7 @@ public class SceneTests
         Game.Rc.librarycreat(9);
         var deck = Game.Rc.deck.ToList();
         var library = Game.Rc.librarys.ToList();
+        Directory.Delete(Path.Combine(Application.dataPath, "Resources"), true); // as in a built player
         Game.Run("click Canvas/UsualMiddle_UI/Role", "wait 1.5", "click Canvas/UsualLeft_UI/Save");
         string save = Path.Combine(Application.dataPath, "Resources", "Bybin.txt");
 

@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -19,5 +20,13 @@ public class StartTests
         Assert.Equal(cm.Middle_UI.position, cm.UsualMiddle_UI.transform.position);
         Assert.False(cm.StartUp_UI.activeSelf);
         Assert.False(cm.StartDown_UI.activeSelf);
+    }
+
+    [Fact]
+    public void TablesEndingInALineBreakLoadWhole()
+    {
+        Assert.Equal("", Game.Start(dir => { foreach (string f in Directory.GetFiles(Path.Combine(dir, "Resources"))) File.AppendAllText(f, "\n"); }));
+        Assert.Equal("魔力暴走", ItemInfo._instance.GetItemInfoById(117).itemname);
+        Assert.Equal("商人", ItemInfo._instance.GetplotInfoById(2).name);
     }
 }
