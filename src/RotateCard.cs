@@ -296,7 +296,7 @@ public class RotateCard : MonoBehaviour
             else  //正在播放的那张
             {
                 cm.card_pos.localPosition = new Vector3(-(width * ((Mathf.Clamp(player.mycard, 0, widthnum) - 1) / 2f - b)), cm.card1_pos.localPosition.y, -1);
-                cm.UIMove(item[i], cm.card_pos.position, new float[] { gm.cardplayspeed });
+                cm.UIMove(item[i], cm.card_pos.position, gm.cardplayspeed);
                 item[i].GetComponent<Mycard>().pos = cm.card2_pos.transform.TransformPoint(new Vector3(-(width * ((Mathf.Clamp(player.mycard, 0, widthnum) - 1) / 2f - b)), hight * (i / widthnum), 0));
             }
             // Sibling index restarts each row, offset by 3 so the cards sit above the first three
@@ -319,7 +319,7 @@ public class RotateCard : MonoBehaviour
             //不是在播放的那张
             if (item[i] != Player.cardobj)
             {
-                cm.UIMove(item[i], root.transform.TransformPoint(new Vector3(-(width * ((Mathf.Clamp(player.mycard, 0, widthnum) - 1) / 2f - b)) - 1, hight * (i / widthnum), 0)), new float[] { 0.5f });
+                cm.UIMove(item[i], root.transform.TransformPoint(new Vector3(-(width * ((Mathf.Clamp(player.mycard, 0, widthnum) - 1) / 2f - b)) - 1, hight * (i / widthnum), 0)), 0.5f);
             }
             item[i].transform.SetSiblingIndex(i - i / widthnum * widthnum + 3);  //index设置
             b++;
@@ -400,7 +400,7 @@ public class RotateCard : MonoBehaviour
         if (width > 65) { width = 65; }
         for (int i = 0; i < player.mycard; i++)
         {
-            cm.UIMove(item[i], root.transform.TransformPoint(new Vector3(-(width * ((player.mycard - 1) / 2f - i)), 0, -i)), new float[] { 0.5f });  //根据位置发生变化
+            cm.UIMove(item[i], root.transform.TransformPoint(new Vector3(-(width * ((player.mycard - 1) / 2f - i)), 0, -i)), 0.5f);  //根据位置发生变化
         }
     }
 
@@ -415,14 +415,8 @@ public class RotateCard : MonoBehaviour
         cm.ButtonSoundPlay("按键1");
         if (i == 0)
         {
-            List<libraryes> librarys2 = new List<libraryes>();  //卡牌库
-            int libraryNum2 = 0;
             Transform cos = co.transform;
-            // librarys2 refers to the same list as librarys, not a copy; the collection view is
-            // cleared and fully rebuilt each time.
-            librarys2 = librarys;
-            libraryNum2 = libraryNum;
-
+            // The collection view is cleared and fully rebuilt each time.
             for (int x = 0; x < cos.childCount; x++)
             {
                 Destroy(cos.GetChild(x).gameObject);
@@ -430,50 +424,44 @@ public class RotateCard : MonoBehaviour
             co.transform.parent.parent.gameObject.SetActive(true);
             co1.transform.parent.parent.gameObject.SetActive(false);
 
-            for (int x = 0; x < librarys2.Count; x++)
+            for (int x = 0; x < librarys.Count; x++)
             {
                 GameObject obj = Instantiate(items);
                 obj.GetComponent<Mycard>().enabled = false;
                 obj.transform.SetParent(cos, false);  //加入root
                 CardShow center = obj.GetComponent<CardShow>();
-                center.cardid = librarys2[x].cardid;  //把图片传进去
+                center.cardid = librarys[x].cardid;  //把图片传进去
                 center.cardIndex = x;  //把图片传进去
                 center.rc = this;
                 center.choose_state = true;  //状态0
                 center.chooseAct(false);
                 center.Card_show = Card_Show;
 
-                libraryNum2++;  //已经创建的卡牌数目加一
+                libraryNum++;  //已经创建的卡牌数目加一
             }
-            libraryNum = libraryNum2;
         }
         else
         {
-            List<int> deck2 = new List<int>();  //卡牌库
-            int deckNum2 = 0;
             Transform cos = co1.transform;
-            deck2 = deck;
-            deckNum2 = deckNum;
 
             co1.transform.parent.parent.gameObject.SetActive(true);
             co.transform.parent.parent.gameObject.SetActive(false);
             //创建新卡牌
-            for (int x = deckNum2; x < deck2.Count; x++)
+            for (int x = deckNum; x < deck.Count; x++)
             {
                 GameObject obj = Instantiate(items);
                 obj.GetComponent<Mycard>().enabled = false;
                 obj.transform.SetParent(cos, false);  //加入root
                 CardShow center = obj.GetComponent<CardShow>();
-                center.cardid = deck2[x];  //把图片传进去
+                center.cardid = deck[x];  //把图片传进去
                 center.cardIndex = x;  //把图片传进去
                 center.rc = this;
                 center.choose_state = false;  //状态0
                 center.chooseAct(true);
                 center.Card_show = Card_Show;
 
-                deckNum2++;  //已经创建的卡牌数目加一
+                deckNum++;  //已经创建的卡牌数目加一
             }
-            deckNum = deckNum2;
         }
 
     }
@@ -609,7 +597,7 @@ public class RotateCard : MonoBehaviour
         if (width > 18) { width = 18; }
         for (int i = 0; i < Enemycs.handnum; i++)
         {
-            cm.UIMove(item_enemy[i], enemycard.transform.TransformPoint(new Vector3(-(width * ((Enemycs.handnum - 1) / 2f - i)), 0, -i)), new float[] { 0.1f });  //根据位置发生变化
+            cm.UIMove(item_enemy[i], enemycard.transform.TransformPoint(new Vector3(-(width * ((Enemycs.handnum - 1) / 2f - i)), 0, -i)), 0.1f);  //根据位置发生变化
         }
 
         // Sorts the hand list in place by descending priority after positions were assigned.
@@ -618,20 +606,19 @@ public class RotateCard : MonoBehaviour
 
     public List<GameObject> ListRandom(List<GameObject> myList)
     {
-        List<GameObject> items = myList;
         // Arguments are swapped (y, x) so the comparison orders from highest priority to lowest.
-        items.Sort(new Comparison<GameObject>((GameObject y, GameObject x) => {
+        myList.Sort((GameObject y, GameObject x) => {
             return x.GetComponent<Mycard>().priority.CompareTo(y.GetComponent<Mycard>().priority);
-        }));
-        return items;
+        });
+        return myList;
     }
 
     public void SelectBox_true()
     {
         Selectbox.SetActive(false);
         //技能选择
-        int statetype = Selectbox_state;  //0技能商店 1卡牌商店 3选择类 2使用类 4选择类
-        if (statetype == 1)  //卡牌商店
+        //Selectbox_state: 0技能商店 1卡牌商店 3选择类 2使用类 4选择类
+        if (Selectbox_state == 1)  //卡牌商店
         {
             // Money is taken first and refunded if it goes negative, so a purchase costing exactly
             // the balance succeeds.
@@ -648,12 +635,12 @@ public class RotateCard : MonoBehaviour
                 bool i = true;
                 // Placeholder taken from card id 1; it is replaced when cs.cardid is found and
                 // otherwise unused.
-                libraryes lirarynum = librarys.Where(c => c.cardid == 1).FirstOrDefault(); ;
+                libraryes lirarynum = librarys.Where(c => c.cardid == 1).FirstOrDefault();
                 for (int x = 0; x < librarys.Count; x++)
                 {
                     if (librarys[x].cardid == cs.cardid)
                     {
-                        lirarynum = librarys.Where(c => c.cardid == cs.cardid).FirstOrDefault(); ;
+                        lirarynum = librarys.Where(c => c.cardid == cs.cardid).FirstOrDefault();
                         i = false;
                         break;
                     }
