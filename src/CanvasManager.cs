@@ -266,7 +266,7 @@ public class CanvasManager : MonoBehaviour
         //清除卡组现有卡牌，
         for (int f = py.mycard - 1; f >= 0; f--)
         {
-            Destroy(rc.item[f].gameObject);
+            Destroy(rc.item[f]);
             rc.item.RemoveAt(f);
         }
         //清除玩家状态

@@ -123,7 +123,7 @@ public class Enemy : MonoBehaviour
         #endregion
         for (int i = 0; i < State.Count; i++)
         {
-            if (State[i].id == stateid && stateid == State[i].id)
+            if (State[i].id == stateid)
             {
                 //可以同时赋予多次的状态
                 switch (stateid)

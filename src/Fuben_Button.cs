@@ -31,12 +31,11 @@ public class Fuben_Button : MonoBehaviour
     public void Gk_goto()//进入关卡
     {
         EnemyList_Combat.Clear();
-        Fuben_Button fb = this;
         for (int i=0;i< EnemyList.Count; i++)
         {
             EnemyList_Combat.Add(EnemyList[i]);
         }
-        cm.Gk_goto(fb);
+        cm.Gk_goto(this);
     }
     public void Btndown()
     {

@@ -63,14 +63,14 @@ public class Guanka_UI : MonoBehaviour
             fm.Show_null();
             if (i != 0)
             {
-                Gk_cos[Fb].gameObject.SetActive(false);
+                Gk_cos[Fb].SetActive(false);
             }
             Fb += i;
             if (Fb > FbList.Count - 1 || Fb < 0)
             {
                 Fb -= i;
             }
-            Gk_cos[Fb].gameObject.SetActive(true);
+            Gk_cos[Fb].SetActive(true);
             for (int j = 0; j < Gk_cos[Fb].transform.childCount; j++)
             {
                 if(Gklock[Fb].Gklock[j]==false)

@@ -164,10 +164,6 @@ public class Mycard : MonoBehaviour
                 }
             }
         }
-        else
-        {
-            return;
-        }
     }
     /// <summary>
     /// CopyToku leads to cardDest, cardDest1 and cardDest2, spaced one second apart: move up 8,

@@ -52,7 +52,7 @@ public class Settlement : MonoBehaviour
 
                             //给库卡
                             bool xulie = true;
-                            libraryes lirarynum = rc.librarys.Where(c => c.cardid == 1).FirstOrDefault(); ;
+                            libraryes lirarynum = rc.librarys.Where(c => c.cardid == 1).FirstOrDefault();
                             // The first reward fills the existing text; later ones clone it under
                             // cos, though a j-0 failure leaves only clones.
                             if (j == 0)  //创建介绍

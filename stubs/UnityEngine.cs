@@ -259,7 +259,6 @@ namespace UnityEngine
         }
 
         public Transform transform => tr;
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => !destroyed && active && (tr.p == null ? !templateRoot : tr.p.go.activeInHierarchy);
 
