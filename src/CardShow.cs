@@ -110,15 +110,15 @@ public class CardShow : MonoBehaviour
                 if (rc.librarys[index].ducknum > 0)
                 {
                     SoundManager._instance.Play("按下卡",transform.position,"2D");
-                    RotateCard.libraryes z = rc.librarys.Where(c => c.cardid == cardid).FirstOrDefault();
-                    z.ducknum--;
+                    RotateCard.libraryes librarynum = rc.librarys.Where(c => c.cardid == cardid).FirstOrDefault();
+                    librarynum.ducknum--;
                     rc.deck.Add(cardid);
                     //更新卡库
                     for (int j = 0; j < rc.librarys.Count; j++)
                     {
-                        if (rc.librarys[j].cardid == z.cardid)
+                        if (rc.librarys[j].cardid == librarynum.cardid)
                         {
-                            rc.librarys[j] = z;
+                            rc.librarys[j] = librarynum;
                         }
                     }
                 }
@@ -164,14 +164,14 @@ public class CardShow : MonoBehaviour
     {
         // Remove takes out only the first matching id, so duplicates keep their other copies.
         rc.deck.Remove(cardid);
-        RotateCard.libraryes z = rc.librarys.Where(c => c.cardid == cardid).FirstOrDefault();
-        z.ducknum++;
+        RotateCard.libraryes librarynum = rc.librarys.Where(c => c.cardid == cardid).FirstOrDefault();
+        librarynum.ducknum++;
         //更新卡库
         for (int j = 0; j < rc.librarys.Count; j++)
         {
-            if (rc.librarys[j].cardid == z.cardid)
+            if (rc.librarys[j].cardid == librarynum.cardid)
             {
-                rc.librarys[j] = z;
+                rc.librarys[j] = librarynum;
             }
         }
         rc.deckNum--;

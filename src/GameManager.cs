@@ -156,7 +156,7 @@ public class GameManager : MonoBehaviour
         yield return null;
         if (gs == GameState.GameOver)
             yield break;
-        rc.item_enemy = rc.ListRandom(rc.item_enemy);
+        rc.item_enemy = rc.SortByPriority(rc.item_enemy);
         foreach (GameObject obj in rc.item_enemy)
         {
             Mycard card = obj.GetComponent<Mycard>();

@@ -114,11 +114,11 @@ public class ItemInfo : MonoBehaviour
         {
             if (str.Trim() == "") continue;
             string[] strInfoStrArr = str.Split(',');
-            plot itemInfo = new plot();
-            itemInfo.id = int.Parse(strInfoStrArr[0]);
-            itemInfo.name = strInfoStrArr[1];
-            itemInfo.icontent = strInfoStrArr[2];
-            infoDict_plot.Add(itemInfo.id, itemInfo);
+            plot plotInfo = new plot();
+            plotInfo.id = int.Parse(strInfoStrArr[0]);
+            plotInfo.name = strInfoStrArr[1];
+            plotInfo.icontent = strInfoStrArr[2];
+            infoDict_plot.Add(plotInfo.id, plotInfo);
         }
     }
     #region Save

@@ -388,16 +388,16 @@ public class Mycard : MonoBehaviour
         GameObject b = Instantiate(rc.items);
         b.GetComponent<CardShow>().enabled = false;//设置不可遮挡
         b.GetComponent<Animator>().enabled = false;
-        Mycard cs = b.GetComponent<Mycard>();
-        cs.cm = cm;
-        cs.rc = rc;
+        Mycard copy_scr = b.GetComponent<Mycard>();
+        copy_scr.cm = cm;
+        copy_scr.rc = rc;
         Transform parent = GameObject.Find("Canvas1").transform.Find("Combat_middle").Find("Card");
-        cs.cardID = cardID;
-        cs.copy = copy;
-        cs.star = 1;
-        cs.magic = magic;
-        cs.magic_old = magic_old;
-        cs.magic_show();
+        copy_scr.cardID = cardID;
+        copy_scr.copy = copy;
+        copy_scr.star = 1;
+        copy_scr.magic = magic;
+        copy_scr.magic_old = magic_old;
+        copy_scr.magic_show();
         b.transform.SetParent(parent, false);
         b.transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, 0);
         b.transform.localScale = new Vector3(1.4f, 1.4f, 1);

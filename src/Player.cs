@@ -124,7 +124,7 @@ public class Player : MonoBehaviour
     /// </summary>
     public void Stateperfab_creat(int stateid, int num, int roundnum =0, int destroy_roundnum =0)
     {
-        bool bo = false;
+        bool has = false;
         if (stateid == 901)
         {
             armor += num;
@@ -141,7 +141,7 @@ public class Player : MonoBehaviour
             {
                 if (stateid == 209 || stateid == 317 || (stateid >= 401 && stateid <= 404) || stateid == 414 || stateid >= 418 && stateid <= 419 || stateid == 901 || stateid == 2008)
                 {
-                    bo = true;
+                    has = true;
                     if (num != 0)
                     {
                         State[fi.Forindex(State, stateid)].num += num;
@@ -150,11 +150,11 @@ public class Player : MonoBehaviour
                 }
             }
         }
-        if (!bo)
+        if (!has)
         {
-            GameObject a = Instantiate(Stateprefabe);
-            a.transform.SetParent(State_tr, false);
-            Player_State ps = a.GetComponent<Player_State>();
+            GameObject prefabe = Instantiate(Stateprefabe);
+            prefabe.transform.SetParent(State_tr, false);
+            Player_State ps = prefabe.GetComponent<Player_State>();
             ps.gm = gm;
             ps.em = Enemycs;
             ps.id = stateid;
@@ -165,7 +165,7 @@ public class Player : MonoBehaviour
             cardimg(ps, stateid);
             ps.num += num;
             ps.Show();
-            Stateprefabe_obj.Add(a);
+            Stateprefabe_obj.Add(prefabe);
             State_num sn = new State_num();
             sn.num += num;
             sn.id = stateid;

@@ -91,15 +91,15 @@ public class RotateCard : MonoBehaviour
     {
         // Scans the whole list rather than stopping at the first match; a card id present in
         // librarys only gets its num raised, while every call adds one entry to deck.
-        bool i = true;  //找是否跟librarys重复
+        bool isNew = true;  //找是否跟librarys重复
         for (int a = 0; a<librarys.Count; a++)
         {
             if (cid == librarys[a].cardid)
             {
-                i = false;
+                isNew = false;
             }
         }
-        if (i)  //创建
+        if (isNew)  //创建
         {
             librarys.Add(new libraryes
             {
@@ -113,13 +113,13 @@ public class RotateCard : MonoBehaviour
             deck.Add(cid);  //添加到卡组
             // libraryes is a struct, so this is a copy; the loop below writes the incremented copy
             // back into the list, without which the count would be lost.
-            libraryes lirarynum = librarys.Where(c => c.cardid == cid).FirstOrDefault();
-            lirarynum.num++;
+            libraryes librarynum = librarys.Where(c => c.cardid == cid).FirstOrDefault();
+            librarynum.num++;
             for (int a = 0; a < librarys.Count; a++)
             {
                 if (librarys[a].cardid == cid)
                 {
-                    librarys[a] = lirarynum;
+                    librarys[a] = librarynum;
                     break;
                 }
             }
@@ -601,10 +601,10 @@ public class RotateCard : MonoBehaviour
         }
 
         // Sorts the hand list in place by descending priority after positions were assigned.
-        item_enemy = ListRandom(item_enemy);
+        item_enemy = SortByPriority(item_enemy);
     }
 
-    public List<GameObject> ListRandom(List<GameObject> myList)
+    public List<GameObject> SortByPriority(List<GameObject> myList)
     {
         // Arguments are swapped (y, x) so the comparison orders from highest priority to lowest.
         myList.Sort((GameObject y, GameObject x) => {
@@ -632,20 +632,20 @@ public class RotateCard : MonoBehaviour
             }
             else  //有金币
             {
-                bool i = true;
+                bool isNew = true;
                 // Placeholder taken from card id 1; it is replaced when cs.cardid is found and
                 // otherwise unused.
-                libraryes lirarynum = librarys.Where(c => c.cardid == 1).FirstOrDefault();
+                libraryes librarynum = librarys.Where(c => c.cardid == 1).FirstOrDefault();
                 for (int x = 0; x < librarys.Count; x++)
                 {
                     if (librarys[x].cardid == cs.cardid)
                     {
-                        lirarynum = librarys.Where(c => c.cardid == cs.cardid).FirstOrDefault();
-                        i = false;
+                        librarynum = librarys.Where(c => c.cardid == cs.cardid).FirstOrDefault();
+                        isNew = false;
                         break;
                     }
                 }
-                if (i)
+                if (isNew)
                 {
                     librarys.Add(new libraryes
                     {
@@ -657,13 +657,13 @@ public class RotateCard : MonoBehaviour
                 else
                 {
                     // A struct copy again, written back into librarys by the loop below.
-                    lirarynum.num++;
-                    lirarynum.ducknum++;
+                    librarynum.num++;
+                    librarynum.ducknum++;
                     for (int a = 0; a < librarys.Count; a++)
                     {
-                        if (librarys[a].cardid == lirarynum.cardid)
+                        if (librarys[a].cardid == librarynum.cardid)
                         {
-                            librarys[a] = lirarynum;
+                            librarys[a] = librarynum;
                             break;
                         }
                     }

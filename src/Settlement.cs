@@ -46,13 +46,13 @@ public class Settlement : MonoBehaviour
                         {
                             // Gk_rewards is a struct; the decremented copy is written back so
                             // stock falls for later victories.
-                            Gk_rewards gkrwed = gu.Gk_Reward[i].Gk_rewards.Where(c => c.cardid == gu.Gk_Reward[i].Gk_rewards[j].cardid).FirstOrDefault();  //找对应卡牌
-                            gkrwed.num--;
-                            gu.Gk_Reward[i].Gk_rewards[j] = gkrwed;
+                            Gk_rewards gkreward = gu.Gk_Reward[i].Gk_rewards.Where(c => c.cardid == gu.Gk_Reward[i].Gk_rewards[j].cardid).FirstOrDefault();  //找对应卡牌
+                            gkreward.num--;
+                            gu.Gk_Reward[i].Gk_rewards[j] = gkreward;
 
                             //给库卡
-                            bool xulie = true;
-                            libraryes lirarynum = rc.librarys.Where(c => c.cardid == 1).FirstOrDefault();
+                            bool isNew = true;
+                            libraryes librarynum = rc.librarys.Where(c => c.cardid == 1).FirstOrDefault();
                             // The first reward fills the existing text; later ones clone it under
                             // cos, though a j-0 failure leaves only clones.
                             if (j == 0)  //创建介绍
@@ -71,12 +71,12 @@ public class Settlement : MonoBehaviour
                             {
                                 if (rc.librarys[a].cardid == gu.Gk_Reward[i].Gk_rewards[j].cardid)
                                 {
-                                    lirarynum = rc.librarys.Where(c => c.cardid == gu.Gk_Reward[i].Gk_rewards[j].cardid).FirstOrDefault();  //找对应卡牌
-                                    xulie = false;
+                                    librarynum = rc.librarys.Where(c => c.cardid == gu.Gk_Reward[i].Gk_rewards[j].cardid).FirstOrDefault();  //找对应卡牌
+                                    isNew = false;
                                     break;
                                 }
                             }
-                            if (xulie)
+                            if (isNew)
                             {
                                 rc.librarys.Add(new RotateCard.libraryes  //串列未找到
                                 {
@@ -87,13 +87,13 @@ public class Settlement : MonoBehaviour
                             }
                             else  //串列找到了 num+1
                             {
-                                lirarynum.num++;
-                                lirarynum.ducknum++;
+                                librarynum.num++;
+                                librarynum.ducknum++;
                                 for (int a = 0; a < rc.librarys.Count; a++)
                                 {
-                                    if (rc.librarys[a].cardid == lirarynum.cardid)
+                                    if (rc.librarys[a].cardid == librarynum.cardid)
                                     {
-                                        rc.librarys[a] = lirarynum;
+                                        rc.librarys[a] = librarynum;
                                         break;
                                     }
                                 }
