@@ -135,7 +135,7 @@ public class Mycard : MonoBehaviour
     private void Update()
     {
         // This runs every frame while cardState is 2, so Destroy may be started more than once
-        // before it sets cardState to 22.
+        // before it sets cardState to GJ_Card.
         if (cardState == 2)
         {
             StartCoroutine("Destroy");
@@ -469,8 +469,8 @@ public class Mycard : MonoBehaviour
             gm.gs = GameManager.GameState.RoundMediation;
         }
         this_ml = GetComponent<Image>().material = lm[1];
-        // State 22 stops Update from starting this coroutine again and blocks cardShader.
-        cardState = 22;
+        // GJ_Card stops Update from starting this coroutine again and Enert from moving the card.
+        cardState = global::cardState.GJ_Card;
         while (true)
         {
             yield return new WaitForSeconds(0.05f);
