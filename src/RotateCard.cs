@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using System.Linq;
-using System;
 using UnityEngine.UI;
 using static CanvasManager;
 using static GameManager;
